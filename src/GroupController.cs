@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members of its own; it only adds this type to its GameObject.
+/// </summary>
+public class GroupController : MonoBehaviour
+{
+}
