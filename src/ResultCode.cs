@@ -1,0 +1,7 @@
+public enum ResultCode
+{
+  Continue,
+  AllOpened,
+  CantMove,
+  Win,
+}

@@ -1,0 +1,5 @@
+public enum ScreenID
+{
+  Home,
+  InGame,
+}

@@ -1,0 +1,9 @@
+public enum SoundCode
+{
+  CLICK,
+  SORT_CARD,
+  ADD_GROUP,
+  WRONG_CARD,
+  START_GAME,
+  VICTORY,
+}

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds host/'s scene on a known deal, with fresh settings in a file of its own, and collects
+/// what the game prints.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter Output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        string prefs = Path.Combine(Path.GetTempPath(), "solitaire-test-prefs.txt");
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+        PlayerPrefs.DeleteAll();
+        Console.SetOut(Output);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+    }
+
+    protected static InGameScreen Game
+    {
+        get { return InGameScreen.Instance; }
+    }
+
+    protected void Start(int seed = 1)
+    {
+        UnityEngine.Random.InitState(seed);
+        Scene.Build();
+    }
+
+    protected static void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Commands.Execute(line);
+        }
+    }
+
+    protected static string Id(Component component)
+    {
+        return "#" + component.gameObject.GetInstanceID();
+    }
+
+    /// <summary>
+    /// The screen as look prints it, from a fresh capture.
+    /// </summary>
+    protected string Look()
+    {
+        Output.GetStringBuilder().Clear();
+        Commands.Look();
+        return Output.ToString();
+    }
+
+    protected static string[] Names(System.Collections.Generic.IEnumerable<CardController> cards)
+    {
+        return cards.Select(card => card.Data.Name).ToArray();
+    }
+}
