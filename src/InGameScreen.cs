@@ -284,9 +284,8 @@ public class InGameScreen : ScreenBase
             ListQueues = new List<CardController>();
 
             ListQueueShowings = new List<CardController>();
-            // index_cart is 7 here, so the loop reads MAX_CARD - 7 entries from list_new_cards,
-            // which by now holds MAX_CARD - 28 values.
-            for (int i = 0; i < ConfigManager.Instance.MAX_CARD - index_cart; i++)
+            // The MAX_CARD - 28 values left in list_new_cards become the stock, in their order.
+            for (int i = 0; i < list_new_cards.Count; i++)
             {
                 int card_value = list_new_cards[i];
                 CardController card_tmp = GetCardByValue(card_value);
