@@ -97,6 +97,7 @@ public class InGameScreen : ScreenBase
     void Start()
     {
         SetBackground();
+        SetShowLabels();
         CreateCards();
 
         DoStartGame(false);
@@ -127,8 +128,8 @@ public class InGameScreen : ScreenBase
 
 
 
-        // SetScore resets TimeLastScore, so an auto hint is shown only after 10 s with no score
-        // change; setting it here keeps the hint from firing every frame.
+        // A score (but not the time penalty) resets TimeLastScore, so an auto hint is shown only
+        // after 10 s with no score change; setting it here keeps the hint from firing every frame.
         if (IsAutoHint && EplasedTime - TimeLastScore >= 10)
         {
             TimeLastScore = EplasedTime;
@@ -467,10 +468,9 @@ public class InGameScreen : ScreenBase
         }
         else
         {
-            // Foundation slot for this suit in the right-hand layout: x = -307.5 + 102.5 * suit,
-            // so suit 2 sits at x = -102.5, y = 480. A drop counts if it lands within 100 in x and
-            // 130 in y.
-            Vector3 group_position = new Vector3(-307.5f, 480, 0) + suite * new Vector3(102.5f, 0, 0);
+            // The foundation slot for this suit, where SetHand put it for either hand. A drop counts
+            // if it lands within 100 in x and 130 in y.
+            Vector3 group_position = ListGroupContainers[suite].transform.localPosition;
             float card_x = draged_card.transform.localPosition.x;
             float card_y = draged_card.transform.localPosition.y;
             if (card_x < group_position.x + 100 &&
@@ -508,7 +508,7 @@ public class InGameScreen : ScreenBase
             else if (draged_card.State == CardState.ShowInQueue)
             {
                 SetLastAction(ListCurrentCards, 0);
-                ListQueueShowings.RemoveAt(ListQueueShowings.Count - 1);
+                ListQueueShowings.Remove(draged_card);
                 InitQueueShowingCards();
             }
             AddCardToGroup(draged_card, group);
@@ -945,15 +945,11 @@ public class InGameScreen : ScreenBase
         // 4. Undo draw from queue
         else if (LastAction.State == CardState.InQueue)
         {
-            // clear showing queue (3 or 1)
+            // The cards the draw took go back on top of the stock in the order they were drawn.
             List<CardController> list_card = new List<CardController>();
-            int limit = Mathf.Min(NumDrawCard, ListQueueShowings.Count);
-            // Cards are collected from the end, so the newest card ends up at index 0, the top of
-            // the stock.
-            for (int i = ListQueueShowings.Count - 1; i >= ListQueueShowings.Count - limit; i--)
+            foreach (var card_value in LastAction.ListCardValues)
             {
-                CardController card = ListQueueShowings[i];
-                list_card.Add(card);
+                list_card.Add(GetCardByValue(card_value));
             }
             foreach(var card in list_card)
             {
@@ -1335,7 +1331,7 @@ public class InGameScreen : ScreenBase
     {
         
         // Each pass looks for the next rank of each suit that is on top of a column or anywhere in
-        // the face-up pile, and moves it through the same code path as a tap.
+        // the face-up pile, and moves it through the same code path as a drop on its foundation.
         while (CheckResut() != ResultCode.Win)
         {
             for (int i = 0; i < ListGroups.Count; i ++)
@@ -1347,9 +1343,10 @@ public class InGameScreen : ScreenBase
                 {
                     yield return new WaitForSeconds(0.15f);
                     SelectedCard = card;
-                    // SelectedCard and ListCurrentCards are set so OnCardDragOut passes its checks
-                    // as if a drag had started.
+                    // SelectedCard and ListCurrentCards are set, and the card is put on its
+                    // foundation, so OnCardDragOut passes its checks as if it had been dragged there.
                     ListCurrentCards = new List<CardController>() { card };
+                    card.transform.localPosition = ListGroupContainers[i].transform.localPosition;
                     OnCardDragOut(card);
                 }
             }
@@ -1358,8 +1355,8 @@ public class InGameScreen : ScreenBase
 
     private bool CheckCanMoveComplete(CardController card)
     {
-        // Every face-up pile card counts as movable; DoAutoComplete sorted the pile, so the card
-        // moved is always the top one.
+        // Every face-up pile card counts as movable; OnCardDragOut takes the moved card itself off
+        // the pile.
         if(card.State == CardState.ShowInQueue)
         {
             return true;
@@ -1439,7 +1436,7 @@ public class InGameScreen : ScreenBase
 
     /// <summary>
     /// The default value marks a time penalty: with no argument, 2 points come off. The score never
-    /// goes below zero, and any change resets the auto-hint timer.
+    /// goes below zero, and any score but the penalty resets the auto-hint timer.
     /// </summary>
     private void SetScore(int score = -1000000)
     {
@@ -1450,10 +1447,10 @@ public class InGameScreen : ScreenBase
         else
         {
             Score = score;
+            TimeLastScore = EplasedTime;
         }
         Score = Score > 0 ? Score : 0;
         lblScore.text = string.Format("Score: {0}", Score);
-        TimeLastScore = EplasedTime;
     }
 
     /// <summary>
@@ -1579,6 +1576,15 @@ public class InGameScreen : ScreenBase
     public void SetBackground()
     {
         Background.color = ConfigManager.Instance.ListBackgroudColors[BackgroundIndex];
+    }
+
+    // The score label shows while IsShowScore holds, the move and timer labels while IsShowMoveTime
+    // holds.
+    public void SetShowLabels()
+    {
+        lblScore.gameObject.SetActive(IsShowScore);
+        lblMove.gameObject.SetActive(IsShowMoveTime);
+        lblTimer.gameObject.SetActive(IsShowMoveTime);
     }
 
     public void SetBackCard()

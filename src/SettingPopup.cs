@@ -70,10 +70,12 @@ public class SettingPopup : MonoBehaviour {
 
 		CheckScore.Init(InGameScreen.Instance.IsShowScore, () => {
 			InGameScreen.Instance.IsShowScore = CheckScore.IsChecked;
+			InGameScreen.Instance.SetShowLabels();
 		});
 
 		CheckMoveTime.Init(InGameScreen.Instance.IsShowMoveTime, () => {
 			InGameScreen.Instance.IsShowMoveTime = CheckMoveTime.IsChecked;
+			InGameScreen.Instance.SetShowLabels();
 		});
 
 		// Right and left hand form the same kind of exclusive pair.
@@ -127,6 +129,13 @@ public class SettingPopup : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Shows the current choices: the table colour and the card back.
+	/// </summary>
 	public void SetBackground () {
+		Color color = ConfigManager.Instance.ListBackgroudColors[InGameScreen.Instance.BackgroundIndex];
+		SpriteBackground.color = color;
+		Background.color = color;
+		SpriteBackCards.spriteName = string.Format("back_card_{0}", InGameScreen.Instance.BackCardIndex);
 	}
 }

@@ -63,6 +63,27 @@ public abstract class GameTest : IDisposable
         return Output.ToString();
     }
 
+    /// <summary>
+    /// Lays out a position with the game's own members: columns (only each last card face up), the
+    /// stock and the waste, all by card value.
+    /// </summary>
+    protected static void Arrange(int[][] columns, int[] stock, int[] waste)
+    {
+        Game.ListColumns = columns.Select(values => values.Select(Game.GetCardByValue).ToList()).ToList();
+        foreach (var column in Game.ListColumns)
+        {
+            column.ForEach(card => card.SetOpen(card == column.Last()));
+        }
+        for (int i = 0; i < columns.Length; i++)
+        {
+            Game.ListColumns[i].ForEach(card => card.SetColumn(i, Game.ListColumns[i].IndexOf(card)));
+        }
+        Game.ListQueues = stock.Select(Game.GetCardByValue).ToList();
+        Game.ListQueueShowings = waste.Select(Game.GetCardByValue).ToList();
+        Game.SetHand(Game.IsRightHand);
+        Commands.Wait(0.5f);
+    }
+
     protected static string[] Names(System.Collections.Generic.IEnumerable<CardController> cards)
     {
         return cards.Select(card => card.Data.Name).ToArray();
