@@ -12,7 +12,19 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get; set; }
+        Vector3 euler_angles;
+
+        // As in Unity, each angle reads back between 0 and 360.
+        public Vector3 localEulerAngles
+        {
+            get { return euler_angles; }
+            set { euler_angles = new Vector3(Degrees(value.x), Degrees(value.y), Degrees(value.z)); }
+        }
+
+        static float Degrees(float angle)
+        {
+            return ((angle % 360) + 360) % 360;
+        }
 
         /// <summary>
         /// Setting the parent keeps the world position, as in Unity.
