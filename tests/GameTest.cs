@@ -53,6 +53,21 @@ public abstract class GameTest : IDisposable
         return "#" + component.gameObject.GetInstanceID();
     }
 
+    protected static void DragTo(CardController card, Vector3 target)
+    {
+        Run(string.Format("drag {0} {1} {2}", Id(card), target.x, target.y));
+    }
+
+    protected static Vector3 Below(CardController card)
+    {
+        return card.transform.position + new Vector3(0, -40, 0);
+    }
+
+    protected static Vector3 Foundation(CardController card)
+    {
+        return Game.ListGroupContainers[(int)card.Data.Suit].transform.position;
+    }
+
     /// <summary>
     /// The screen as look prints it, from a fresh capture.
     /// </summary>

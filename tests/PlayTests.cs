@@ -4,21 +4,6 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    static void DragTo(CardController card, Vector3 target)
-    {
-        Run(string.Format("drag {0} {1} {2}", Id(card), target.x, target.y));
-    }
-
-    static Vector3 Below(CardController card)
-    {
-        return card.transform.position + new Vector3(0, -40, 0);
-    }
-
-    static Vector3 Foundation(CardController card)
-    {
-        return Game.ListGroupContainers[(int)card.Data.Suit].transform.position;
-    }
-
     [Fact]
     public void FoundationTakesTheAceThenTheTwoOncePerCardAndGivesCardsBack()
     {

@@ -10,8 +10,8 @@ public class PopupTests : GameTest
     {
         Start(5);
         CardController ace = Game.ListColumns[1].Last();
-        Vector3 foundation = Game.ListGroupContainers[(int)ace.Data.Suit].transform.position;
-        Run(string.Format("drag {0} {1} {2}", Id(ace), foundation.x, foundation.y), "tap " + Id(Game.ListQueues[0]), "tap Setting");
+        DragTo(ace, Foundation(ace));
+        Run("tap " + Id(Game.ListQueues[0]), "tap Setting");
         string screen = Look();
         foreach (string box in new[] { "Sound/On", "Draw1/On", "Draw3/Off", "AutoTapMove/On", "AutoHint/On", "ShowScore/On", "ShowMoveTime/On", "LeftHand/Off", "RightHand/On" })
         {

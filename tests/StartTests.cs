@@ -63,22 +63,20 @@ public class StartTests : GameTest
         var columns = Game.ListColumns;
         CardController card = columns[4].Last();
         CardController bare = columns[4][3];
-        Vector3 target = columns[6].Last().transform.position;
-        Run(string.Format("drag {0} {1} {2}", Id(card), target.x, target.y - 40));
+        DragTo(card, Below(columns[6].Last()));
         Assert.Equal(card, columns[6].Last());
         Assert.True(bare.IsOpened);
         Assert.Equal("Score: 5", Game.lblScore.text);
 
         CardController stack_top = columns[6][6];
-        target = columns[2].Last().transform.position;
-        Run(string.Format("drag {0} {1} {2}", Id(stack_top), target.x, target.y - 40));
+        DragTo(stack_top, Below(columns[2].Last()));
         Assert.Equal(new[] { stack_top, card }, columns[2].Skip(3));
         Assert.Equal("Score: 15", Game.lblScore.text);
         Assert.Equal(new Vector3(-102.5f, 330 - 40 * 2 - 15 * 3, 0).ToString(), card.transform.localPosition.ToString());
 
         Output.GetStringBuilder().Clear();
         Vector3 before = columns[0].Last().transform.localPosition;
-        Run(string.Format("drag {0} 0 -300", Id(columns[0].Last())));
+        DragTo(columns[0].Last(), new Vector3(0, -300, 0));
         Assert.Single(columns[0]);
         Assert.Equal(before.ToString(), columns[0].Last().transform.localPosition.ToString());
         Assert.Contains("sound wrong_card", Output.ToString());
