@@ -160,6 +160,7 @@ public class InGameScreen : ScreenBase
 
         SelectedCard = null;
         ListCurrentCards = null;
+        LastAction = null;
         StartCoroutine(CoInitCards(is_retry));
     }
 
@@ -785,6 +786,8 @@ public class InGameScreen : ScreenBase
         // it moves.
         LastAction.State = list_cards[0].State;
         LastAction.Data = data;
+        LastAction.IsBelowOpened = LastAction.State == CardState.InColumn && list_cards[0].RowIndex > 0 &&
+            ListColumns[data][list_cards[0].RowIndex - 1].IsOpened;
         SetMove(Move + 1);
     }
 
@@ -867,9 +870,8 @@ public class InGameScreen : ScreenBase
             }
                 // add new 
             List<CardController> column = ListColumns[LastAction.Data];
-            // The card about to be covered was turned face up by the move; it is turned face down
-            // again unless it is the only card in the column or the card above it is also open.
-            if (column.Count > 0)
+            // The card about to be covered is turned face down again if the move turned it face up.
+            if (column.Count > 0 && !LastAction.IsBelowOpened)
             {
                 if (column.Count == 1)
                 {

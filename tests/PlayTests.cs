@@ -85,6 +85,17 @@ public class PlayTests : GameTest
         Run("tap RefreshQueue", "tap Undo");
         Assert.Equal(stock, Game.ListQueueShowings);
         Assert.Empty(Game.ListQueues);
+
+        int[] empty = new int[0];
+        Arrange(new[] { new[] { 5, 27, 39 }, empty, empty, empty, empty, empty, empty }, empty, empty);
+        CardController two = Game.ListColumns[0][1];
+        CardController ace_spade = Game.ListColumns[0][2];
+        two.SetOpen(true);
+        DragTo(ace_spade, Foundation(ace_spade));
+        Run("tap Undo");
+        Assert.Equal(ace_spade, Game.ListColumns[0].Last());
+        Assert.True(two.IsOpened);
+        Assert.False(Game.ListColumns[0][0].IsOpened);
     }
 
     [Fact]
@@ -163,7 +174,7 @@ public class PlayTests : GameTest
         {
             Assert.Contains("\"" + text + "\"", screen);
         }
-        Run("tap Action1", "wait 2");
+        Run("tap Action1", "wait 2", "tap Undo");
         Assert.Equal(deal, Deal());
         Assert.Equal("Move: 0", Game.lblMove.text);
         Assert.Equal("Score: 0", Game.lblScore.text);
