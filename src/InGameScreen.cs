@@ -56,7 +56,7 @@ public class InGameScreen : ScreenBase
     public bool IsAutoHint { get; set; }
     public bool IsRightHand { get; set; }
 
-    public float EplasedTime { get; set; }
+    public float ElapsedTime { get; set; }
     private ResultCode Result { get; set; }
     private List<CardController> ListHintCards { get; set; }
     private float TimeLastScore { get; set; }
@@ -112,8 +112,8 @@ public class InGameScreen : ScreenBase
             return;
         }
         // update time play
-        EplasedTime += Time.deltaTime;
-        System.TimeSpan timespan = System.TimeSpan.FromSeconds(EplasedTime);
+        ElapsedTime += Time.deltaTime;
+        System.TimeSpan timespan = System.TimeSpan.FromSeconds(ElapsedTime);
         lblTimer.text = string.Format("{0:D2}:{1:D2}", timespan.Minutes, timespan.Seconds);
         // Update Step Score
         int step = (int)timespan.TotalSeconds / 10;
@@ -130,9 +130,9 @@ public class InGameScreen : ScreenBase
 
         // A score (but not the time penalty) resets TimeLastScore, so an auto hint is shown only
         // after 10 s with no score change; setting it here keeps the hint from firing every frame.
-        if (IsAutoHint && EplasedTime - TimeLastScore >= 10)
+        if (IsAutoHint && ElapsedTime - TimeLastScore >= 10)
         {
-            TimeLastScore = EplasedTime;
+            TimeLastScore = ElapsedTime;
             OnHintClick();
         }
     }
@@ -144,7 +144,7 @@ public class InGameScreen : ScreenBase
     public void DoStartGame(bool is_retry)
     {
         Mask.SetActive(false);
-        EplasedTime = 0;
+        ElapsedTime = 0;
         TimeLastScore = 0;
         SetMove(0);
         SetScore(0);
@@ -1418,7 +1418,7 @@ public class InGameScreen : ScreenBase
                 GoogleServiceManager.Instance.SetScore(Score);
             }, 2);
         }
-        int time = (int)EplasedTime;
+        int time = (int)ElapsedTime;
         // A BestTime of 0 means no time has been saved yet.
         if(time < GameManager.Instance.BestTime || GameManager.Instance.BestTime == 0)
         {
@@ -1449,7 +1449,7 @@ public class InGameScreen : ScreenBase
         else
         {
             Score = score;
-            TimeLastScore = EplasedTime;
+            TimeLastScore = ElapsedTime;
         }
         Score = Score > 0 ? Score : 0;
         lblScore.text = string.Format("Score: {0}", Score);

@@ -33,7 +33,7 @@ public class ResultPopup : MonoBehaviour {
       gameObject.SetActive(true);
       lblScore.text = AppUtils.FormatNumber(InGameScreen.Instance.Score, true);
       lblBestScore.text = AppUtils.FormatNumber(GameManager.Instance.BestScore, true);
-      var ts = TimeSpan.FromSeconds(InGameScreen.Instance.EplasedTime);
+      var ts = TimeSpan.FromSeconds(InGameScreen.Instance.ElapsedTime);
       // Only the minutes and seconds parts are shown, e.g. 125 seconds gives "02:05".
       lblTime.text = String.Format("{0:D2}:{1:D2}", ts.Minutes, ts.Seconds);
       var ts2 = TimeSpan.FromSeconds(GameManager.Instance.BestTime);

@@ -209,7 +209,7 @@ public class PlayTests : GameTest
         Assert.Contains("ResultPopup/Score \"" + score + "\"", screen);
         Assert.Contains("ResultPopup/BestScore \"" + score + "\"", screen);
         Assert.Equal(score, PlayerPrefs.GetInt("BestScore"));
-        Assert.Equal((int)Game.EplasedTime, PlayerPrefs.GetInt("BestTime"));
+        Assert.Equal((int)Game.ElapsedTime, PlayerPrefs.GetInt("BestTime"));
         Run("tap Ranking", "tap Share");
         Assert.Contains("leaderboard: " + score, Output.ToString());
         Assert.Contains("share Good game!", Output.ToString());
