@@ -603,7 +603,7 @@ public class InGameScreen : ScreenBase
         /// process hint
         ProcessHintCards(draged_card);
         // A win is checked right after the move so the win effect starts before ProcessResult.
-        ResultCode result = CheckResut();
+        ResultCode result = CheckResult();
         if(result == ResultCode.Win)
         {
             DoWinEffect();
@@ -1054,7 +1054,7 @@ public class InGameScreen : ScreenBase
     /// are still off the foundations, which allows auto-complete. Otherwise the game goes on, or is
     /// CantMove if no hint can be found.
     /// </summary>
-    private ResultCode CheckResut()
+    private ResultCode CheckResult()
     {
         ResultCode result = ResultCode.Win;
         foreach(var card in ListCards)
@@ -1278,7 +1278,7 @@ public class InGameScreen : ScreenBase
         {
             return;
         }
-        ResultCode result = CheckResut();
+        ResultCode result = CheckResult();
         if (result == ResultCode.AllOpened && Result == ResultCode.Continue)
         {
             // Auto complete
@@ -1334,7 +1334,7 @@ public class InGameScreen : ScreenBase
         
         // Each pass looks for the next rank of each suit that is on top of a column or anywhere in
         // the face-up pile, and moves it through the same code path as a drop on its foundation.
-        while (CheckResut() != ResultCode.Win)
+        while (CheckResult() != ResultCode.Win)
         {
             for (int i = 0; i < ListGroups.Count; i ++)
             {
