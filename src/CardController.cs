@@ -15,7 +15,7 @@ public class CardController : MonoBehaviour
     public GameObject IconContainer;
 
     public CardData Data { get; set; }
-    public bool IsDraging { get; set; }
+    public bool IsDragging { get; set; }
     public bool IsOpened { get; set; }
 
     public int ColumnIndex { get; set; }
@@ -89,7 +89,7 @@ public class CardController : MonoBehaviour
         }
 
         // không kéo thả
-        if (!IsDraging)
+        if (!IsDragging)
         {
             return;
         }
@@ -196,7 +196,7 @@ public class CardController : MonoBehaviour
 
     void Update()
     {
-        if (!IsDraging)
+        if (!IsDragging)
         {
             return;
         }

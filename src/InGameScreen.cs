@@ -387,24 +387,24 @@ public class InGameScreen : ScreenBase
         SoundManager.Instance.Play(SoundCode.CLICK);
     }
 
-    public void OnCardDragOver(CardController draged_card)
+    public void OnCardDragOver(CardController dragged_card)
     {
         if (State != MatchState.Playing)
         {
             return;
         }
         // Only one drag at a time: a second card cannot start a drag while another is selected.
-        if (SelectedCard != null && SelectedCard != draged_card)
+        if (SelectedCard != null && SelectedCard != dragged_card)
         {
             return;
         }
         // On the face-up pile only the top card can be dragged.
-        if (draged_card.State == CardState.ShowInQueue &&
-            draged_card != ListQueueShowings.Last())
+        if (dragged_card.State == CardState.ShowInQueue &&
+            dragged_card != ListQueueShowings.Last())
         {
             return;
         }
-        if (!draged_card.IsOpened)
+        if (!dragged_card.IsOpened)
         {
             return;
         }
@@ -412,33 +412,33 @@ public class InGameScreen : ScreenBase
         {
             return;
         }
-        if (draged_card.IsMoving)
+        if (dragged_card.IsMoving)
         {
             return;
         }
-        SelectedCard = draged_card;
-        draged_card.IsDraging = true;
+        SelectedCard = dragged_card;
+        dragged_card.IsDragging = true;
         LastMousePosition = Input.mousePosition;
         ListCurrentCards = new List<CardController>();
         // Dragging a column card takes it and every card below it as one stack; depths from 100
         // draw the stack above the table.
-        if (draged_card.State == CardState.InColumn)
+        if (dragged_card.State == CardState.InColumn)
         {
-            for (int i = draged_card.RowIndex; i < ListColumns[draged_card.ColumnIndex].Count; i++)
+            for (int i = dragged_card.RowIndex; i < ListColumns[dragged_card.ColumnIndex].Count; i++)
             {
-                var card = ListColumns[draged_card.ColumnIndex][i];
+                var card = ListColumns[dragged_card.ColumnIndex][i];
                 ListCurrentCards.Add(card);
                 card.SetDepth(100 + i);
             }
         }
         else
         {
-            ListCurrentCards.Add(draged_card);
-            draged_card.SetDepth(100);
+            ListCurrentCards.Add(dragged_card);
+            dragged_card.SetDepth(100);
         }
     }
 
-    public void OnCardDragOut(CardController draged_card)
+    public void OnCardDragOut(CardController dragged_card)
     {
         if (State != MatchState.Playing)
         {
@@ -450,17 +450,17 @@ public class InGameScreen : ScreenBase
         }
         // Only the first card of the dragged stack ends the drag; the cards below it follow and
         // are ignored here.
-        if (ListCurrentCards != null && draged_card != ListCurrentCards[0])
+        if (ListCurrentCards != null && dragged_card != ListCurrentCards[0])
         {
             return;
         }
-        draged_card.IsDraging = false;
+        dragged_card.IsDragging = false;
         // Moving less than 30 units from the last resting position counts as a tap rather than a
         // drag.
-        bool is_clicked = Vector3.Distance(draged_card.transform.localPosition, draged_card.LastLocalPosition) < 30;
+        bool is_clicked = Vector3.Distance(dragged_card.transform.localPosition, dragged_card.LastLocalPosition) < 30;
         
 
-        int suite = (int)draged_card.Data.Suit;
+        int suite = (int)dragged_card.Data.Suit;
         List<CardController> group = ListGroups[suite];
         bool is_group = false;
         if (is_clicked && IsAutoTapMove)
@@ -472,8 +472,8 @@ public class InGameScreen : ScreenBase
             // The foundation slot for this suit, where SetHand put it for either hand. A drop counts
             // if it lands within 100 in x and 130 in y.
             Vector3 group_position = ListGroupContainers[suite].transform.localPosition;
-            float card_x = draged_card.transform.localPosition.x;
-            float card_y = draged_card.transform.localPosition.y;
+            float card_x = dragged_card.transform.localPosition.x;
+            float card_y = dragged_card.transform.localPosition.y;
             if (card_x < group_position.x + 100 &&
                 card_x > group_position.x - 100 &&
                 card_y < group_position.y + 130 &&
@@ -486,48 +486,48 @@ public class InGameScreen : ScreenBase
 
         // Only a single card can go to a foundation, and it must follow the foundation's current
         // top.
-        bool is_accept = ListCurrentCards.Count == 1 && draged_card.IsConsecutiveInGroup(group);
+        bool is_accept = ListCurrentCards.Count == 1 && dragged_card.IsConsecutiveInGroup(group);
         // CHHECK GROUP
         
         if (is_group && is_accept)
         {
-            if (draged_card.State == CardState.InColumn)
+            if (dragged_card.State == CardState.InColumn)
             {
                 //START DO MOVE
-                SetLastAction(ListCurrentCards, draged_card.ColumnIndex);
+                SetLastAction(ListCurrentCards, dragged_card.ColumnIndex);
 
-                List<CardController> old_column = ListColumns[draged_card.ColumnIndex];
+                List<CardController> old_column = ListColumns[dragged_card.ColumnIndex];
                 // The card removed is the last in its column, since the stack holds only this one
                 // card.
-                old_column.RemoveAt(draged_card.RowIndex);
+                old_column.RemoveAt(dragged_card.RowIndex);
                 // Removing a card turns the new bottom card of the column face up.
                 if (old_column.Count > 0 && old_column[old_column.Count - 1] != null)
                 {
                     old_column[old_column.Count - 1].SetOpen(true);
                 }
             }
-            else if (draged_card.State == CardState.ShowInQueue)
+            else if (dragged_card.State == CardState.ShowInQueue)
             {
                 SetLastAction(ListCurrentCards, 0);
-                ListQueueShowings.Remove(draged_card);
+                ListQueueShowings.Remove(dragged_card);
                 InitQueueShowingCards();
             }
-            AddCardToGroup(draged_card, group);
-            draged_card.PlaySound(SoundCode.ADD_GROUP);
+            AddCardToGroup(dragged_card, group);
+            dragged_card.PlaySound(SoundCode.ADD_GROUP);
 
         }
         else if (!is_clicked || IsAutoTapMove)
         {
             // not group ->> check column
-            int column_index = GetValidColumn(draged_card, is_clicked);
+            int column_index = GetValidColumn(dragged_card, is_clicked);
             if (column_index >= 0)
             {
                 List<CardController> new_column = ListColumns[column_index];
-                if (draged_card.State == CardState.InColumn)
+                if (dragged_card.State == CardState.InColumn)
                 {
                     // try move to another column
-                    SetLastAction(ListCurrentCards, draged_card.ColumnIndex);
-                    List<CardController> old_column = ListColumns[draged_card.ColumnIndex];
+                    SetLastAction(ListCurrentCards, dragged_card.ColumnIndex);
+                    List<CardController> old_column = ListColumns[dragged_card.ColumnIndex];
                     foreach (var card in ListCurrentCards)
                     {
                         old_column.Remove(card);
@@ -544,25 +544,25 @@ public class InGameScreen : ScreenBase
                 }
                 else
                 {
-                    if (draged_card.State == CardState.ShowInQueue)
+                    if (dragged_card.State == CardState.ShowInQueue)
                     {
                         SetLastAction(ListCurrentCards, 0);
                         ListQueueShowings.RemoveAt(ListQueueShowings.Count - 1);
                         InitQueueShowingCards();
                     }
-                    else if (draged_card.State == CardState.InGroup)
+                    else if (dragged_card.State == CardState.InGroup)
                     {
                         // has moved some cards from group
                         SetLastAction(ListCurrentCards, 0);
                         // The index is the rank; this relies on the foundation holding ranks 0..n
                         // in order with the dragged card on top.
-                        ListGroups[(int)draged_card.Data.Suit].RemoveAt(draged_card.Data.Rank);
+                        ListGroups[(int)dragged_card.Data.Suit].RemoveAt(dragged_card.Data.Rank);
                     }
-                    draged_card.SetColumn(column_index, new_column.Count, false);
-                    new_column.Add(draged_card);
+                    dragged_card.SetColumn(column_index, new_column.Count, false);
+                    new_column.Add(dragged_card);
                     SetScore(NumDrawCard == 1 ? Score + 5 : Score + 6);
                 }
-                draged_card.PlaySound(SoundCode.SORT_CARD);
+                dragged_card.PlaySound(SoundCode.SORT_CARD);
                 
             }
             else
@@ -593,7 +593,7 @@ public class InGameScreen : ScreenBase
                     }
 
                 }
-                draged_card.PlaySound(SoundCode.WRONG_CARD);
+                dragged_card.PlaySound(SoundCode.WRONG_CARD);
             }
         }
 
@@ -601,7 +601,7 @@ public class InGameScreen : ScreenBase
         ListCurrentCards = null;
 
         /// process hint
-        ProcessHintCards(draged_card);
+        ProcessHintCards(dragged_card);
         // A win is checked right after the move so the win effect starts before ProcessResult.
         ResultCode result = CheckResult();
         if(result == ResultCode.Win)
