@@ -195,16 +195,16 @@ public class InGameScreen : ScreenBase
         {
             // restore the first deal
             ListColumns = new List<List<CardController>>();
-            int index_cart = 0;
+            int num_card_in_column = 0;
             // Column i holds i + 1 cards, so seven columns take 1+2+...+7 = 28 cards and
-            // index_cart ends at 7, not 28; the stock loop runs MAX_CARD - 7 times and relies on
-            // the null check to skip indexes that match no card.
+            // num_card_in_column ends at 7, not 28; the stock loop runs MAX_CARD - 7 times and
+            // relies on the null check to skip indexes that match no card.
             for (int i = 0; i < 7; i++)
             {
-                List<CardController> old_column = new List<CardController>();
-                ListColumns.Add(old_column);
-                index_cart++;
-                for (int j = 0; j < index_cart; j++)
+                List<CardController> column = new List<CardController>();
+                ListColumns.Add(column);
+                num_card_in_column++;
+                for (int j = 0; j < num_card_in_column; j++)
                 {
                     // A retry looks up each slot by the FirstState, FirstColumnIndex and
                     // FirstRowIndex recorded by the last fresh deal, so a retry before any fresh
@@ -213,17 +213,17 @@ public class InGameScreen : ScreenBase
                         c.FirstColumnIndex == i && c.FirstRowIndex == j);
                     card_tmp.IconContainer.SetActive(false);
                     card_tmp.SetDepth(j);
-                    card_tmp.SetOpen(j == index_cart - 1);
+                    card_tmp.SetOpen(j == num_card_in_column - 1);
                     card_tmp.SetColumn(i, j, true);
-                    old_column.Add(card_tmp);
+                    column.Add(card_tmp);
                 }
             }
             ListQueues = new List<CardController>();
 
             ListQueueShowings = new List<CardController>();
-            // Here index_cart is 7, so for a 52 card deck the loop asks for queue indexes 0..44
-            // while only 24 were recorded; the null check drops the indexes with no card.
-            for (int i = 0; i < ConfigManager.Instance.MAX_CARD - index_cart; i++)
+            // Here num_card_in_column is 7, so for a 52 card deck the loop asks for queue indexes
+            // 0..44 while only 24 were recorded; the null check drops the indexes with no card.
+            for (int i = 0; i < ConfigManager.Instance.MAX_CARD - num_card_in_column; i++)
             {
                 CardController card_tmp = ListCards.FirstOrDefault(c => c.FirstState == CardState.InQueue &&
                     c.FirstQueueIndex == i);
@@ -240,10 +240,10 @@ public class InGameScreen : ScreenBase
         else
         {
             // re sort cards
-            List<int> toks = new List<int>();
+            List<int> list_remaining_values = new List<int>();
             for (int i = 0; i < ConfigManager.Instance.MAX_CARD; i++)
             {
-                toks.Add(i);
+                list_remaining_values.Add(i);
             }
 
             List<int> list_new_cards = new List<int>();
@@ -252,19 +252,19 @@ public class InGameScreen : ScreenBase
                 // Range(0, 10000) % count picks a slot in the remaining values; each pick is
                 // removed, so list_new_cards ends as a permutation of 0..MAX_CARD-1 with no
                 // duplicates.
-                int rand = UnityEngine.Random.Range(0, 10000) % toks.Count;
-                list_new_cards.Add(toks[rand]);
-                toks.RemoveAt(rand);
+                int rand = UnityEngine.Random.Range(0, 10000) % list_remaining_values.Count;
+                list_new_cards.Add(list_remaining_values[rand]);
+                list_remaining_values.RemoveAt(rand);
             }
 
             ListColumns = new List<List<CardController>>();
-            int index_cart = 0;
+            int num_card_in_column = 0;
             for (int i = 0; i < 7; i++)
             {
-                List<CardController> old_column = new List<CardController>();
-                ListColumns.Add(old_column);
-                index_cart++;
-                for (int j = 0; j < index_cart; j++)
+                List<CardController> column = new List<CardController>();
+                ListColumns.Add(column);
+                num_card_in_column++;
+                for (int j = 0; j < num_card_in_column; j++)
                 {
                     // A second random draw places cards into columns; whatever is left in
                     // list_new_cards after the 28 tableau cards becomes the stock, in its
@@ -279,8 +279,8 @@ public class InGameScreen : ScreenBase
                     card_tmp.IconContainer.SetActive(false);
                     card_tmp.SetDepth(j);
                     card_tmp.SetColumn(i, j, true);
-                    card_tmp.SetOpen(j == index_cart - 1);
-                    old_column.Add(card_tmp);
+                    card_tmp.SetOpen(j == num_card_in_column - 1);
+                    column.Add(card_tmp);
                 }
             }
             ListQueues = new List<CardController>();
