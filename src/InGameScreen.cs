@@ -460,8 +460,8 @@ public class InGameScreen : ScreenBase
         bool is_clicked = Vector3.Distance(dragged_card.transform.localPosition, dragged_card.LastLocalPosition) < 30;
         
 
-        int suite = (int)dragged_card.Data.Suit;
-        List<CardController> group = ListGroups[suite];
+        int suit = (int)dragged_card.Data.Suit;
+        List<CardController> group = ListGroups[suit];
         bool is_group = false;
         if (is_clicked && IsAutoTapMove)
         {
@@ -471,7 +471,7 @@ public class InGameScreen : ScreenBase
         {
             // The foundation slot for this suit, where SetHand put it for either hand. A drop counts
             // if it lands within 100 in x and 130 in y.
-            Vector3 group_position = ListGroupContainers[suite].transform.localPosition;
+            Vector3 group_position = ListGroupContainers[suit].transform.localPosition;
             float card_x = dragged_card.transform.localPosition.x;
             float card_y = dragged_card.transform.localPosition.y;
             if (card_x < group_position.x + 100 &&
