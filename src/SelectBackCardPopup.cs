@@ -39,7 +39,7 @@ public class SelectBackCardPopup : MonoBehaviour {
 	{
 		gameObject.SetActive(true);
 		// Marks the current choice without saving or reapplying it.
-		SetBackground(InGameScreen.Instance.BackCardIndex, false);
+		SetBackCard(InGameScreen.Instance.BackCardIndex, false);
 	}
 
 	public void OnButtonClick(int index) {
@@ -48,14 +48,14 @@ public class SelectBackCardPopup : MonoBehaviour {
 		if (InGameScreen.Instance.BackCardIndex == index) {
 			return;
 		}
-		SetBackground(index);
+		SetBackCard(index);
 	}
 
 	/// <summary>
 	/// When save is true the choice is stored under "BackCard" and applied to the table before the
 	/// marker moves; the index must be inside ListButtons.
 	/// </summary>
-	private void SetBackground (int index, bool save = true) {
+	private void SetBackCard (int index, bool save = true) {
 		if (save) {
 			InGameScreen.Instance.BackCardIndex = index;
 			PlayerPrefs.SetInt("BackCard", InGameScreen.Instance.BackCardIndex);
