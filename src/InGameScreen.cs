@@ -1180,8 +1180,8 @@ public class InGameScreen : ScreenBase
                 continue;
             }
             CardController last_of_group = ListGroups[i].Last();
-            CardController first_can_move_to_group = null;
-            CardController second_can_move_to_group = null;
+            CardController card_to_hold_group_top = null;
+            CardController card_to_put_on_group_top = null;
             foreach (var column in ListColumns)
             {
                 if (column.Count == 0)
@@ -1189,15 +1189,15 @@ public class InGameScreen : ScreenBase
                     continue;
                 }
                 CardController last_card = column.Last();
-                // Only colour and rank are compared here; it looks for one column card that fits
-                // the foundation and one that can be placed on the foundation's top card.
+                // Only colour and rank are compared here; it looks for one column card that the
+                // foundation's top card can be placed on and one that can be placed on that top card.
                 if (last_card.Data.Color != last_of_group.Data.Color)
                 {
                     // add group
                     if (last_card.Data.Rank == last_of_group.Data.Rank + 1)
                     {
-                        first_can_move_to_group = last_card;
-                        if (second_can_move_to_group != null)
+                        card_to_hold_group_top = last_card;
+                        if (card_to_put_on_group_top != null)
                         {
                             break;
                         }
@@ -1209,8 +1209,8 @@ public class InGameScreen : ScreenBase
                         // counted.
                         if (column.Count == 1 || (column.Count > 1 && !column[column.Count - 2].IsOpened))
                         {
-                            second_can_move_to_group = last_card;
-                            if (first_can_move_to_group != null)
+                            card_to_put_on_group_top = last_card;
+                            if (card_to_hold_group_top != null)
                             {
                                 break;
                             }
@@ -1218,10 +1218,10 @@ public class InGameScreen : ScreenBase
                     }
                 }
             }
-            if (first_can_move_to_group != null && second_can_move_to_group != null)
+            if (card_to_hold_group_top != null && card_to_put_on_group_top != null)
             {
                 result.Add(last_of_group);
-                result.Add(second_can_move_to_group);
+                result.Add(card_to_put_on_group_top);
                 return result;
             }
         }
