@@ -17,8 +17,8 @@ public class CardData
 
   public CardColor Color {
     get {
-      // Diamond and Heart map to color 0 and every other suit to color 1.
-      return (CardColor)(Suit == SuitCode.Diamond || Suit == SuitCode.Heart ? 0 : 1);
+      // Diamond and Heart are red and every other suit black.
+      return Suit == SuitCode.Diamond || Suit == SuitCode.Heart ? CardColor.Red : CardColor.Black;
     }
   }
 
