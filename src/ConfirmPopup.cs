@@ -53,7 +53,7 @@ public class ConfirmPopup : MonoBehaviour
         controller.lblMessage.text = message;
 
         // Only two layouts exist; the one chosen shows and the other hides.
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < ListContainers.Count; i++)
         {
             // hien thi container 2 nut va ngược lại
             ListContainers[i].gameObject.SetActive(i == container_index);
