@@ -367,8 +367,7 @@ public class InGameScreen : ScreenBase
         int limit = Mathf.Min(NumDrawCard, ListQueues.Count);
         for(int i =0;i < limit; i++)
         {
-            var card = ListQueues[i];
-            draw_cards.Add(card);
+            draw_cards.Add(ListQueues[i]);
         }
 
         // The action is recorded before the cards move, because SetLastAction reads the state of

@@ -66,8 +66,7 @@ public class SelectBackCardPopup : MonoBehaviour {
 		foreach (SelectButton button in ListButtons) {
 			button.iconSelected.gameObject.SetActive(false);
 		}
-		SelectButton buttonSelected = ListButtons[index];
-		buttonSelected.iconSelected.gameObject.SetActive(true);
+		ListButtons[index].iconSelected.gameObject.SetActive(true);
 	}
 
 	public void OnCloseClick () {

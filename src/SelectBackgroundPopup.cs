@@ -63,8 +63,7 @@ public class SelectBackgroundPopup : MonoBehaviour {
 		foreach (SelectButton button in ListButtons) {
 			button.iconSelected.gameObject.SetActive(false);
 		}
-		SelectButton buttonSelected = ListButtons[index];
-		buttonSelected.iconSelected.gameObject.SetActive(true);
+		ListButtons[index].iconSelected.gameObject.SetActive(true);
 	}
 
 	public void OnCloseClick () {
